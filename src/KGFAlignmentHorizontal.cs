@@ -1,0 +1,9 @@
+/// <summary>
+/// Horizontal alignment
+/// </summary>
+public enum KGFAlignmentHorizontal
+{
+    Left,
+    Middle,
+    Right
+}

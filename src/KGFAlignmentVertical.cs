@@ -1,0 +1,9 @@
+/// <summary>
+/// Vertical alignment
+/// </summary>
+public enum KGFAlignmentVertical
+{
+    Top,
+    Middle,
+    Bottom
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Horizontal is the default value of an unset field.
+/// </summary>
+public enum KGFOrientation
+{
+    Horizontal,
+    Vertical
+}
