@@ -1,0 +1,9 @@
+namespace WelbeVel.Events
+{
+    /// <summary>
+    /// Base of every message sent through the EventSystem.
+    /// </summary>
+    public class BaseEvent
+    {
+    }
+}
