@@ -149,7 +149,7 @@ namespace Traffic {
 							myAudioSource = gameObject.AddComponent<AudioSource>();
 							myAudioSource.clip = hornSound;
 						}
-						Singleton<AudioManager>.Instance.PlaySound(myAudioSource, AudioManager.TypeOfSound.SoundEffect, Random.Range(0.95f,1.05f));
+						Singleton<AudioManager>.Instance.PlaySound(myAudioSource, AudioManager.TypeOfSound.SoundEffect, Random.Range(0.95f,1.05f), 1f);
 					}
 				}
 			}
