@@ -117,6 +117,11 @@ public class UnibillManager : Singleton<UnibillManager>
         }
         else if (e.PurchasedItem.name.Contains("pack_9"))
         {
+            foreach (CarCustomization bus in Singleton<BusTaxiSwitcher>.Instance.CarDataBus)
+            {
+                bus.Unlocked = true;
+            }
+            Singleton<SaveScore>.Instance.SaveCustomizationData();
         }
         else if (e.PurchasedItem.name.Contains("pack_10"))
         {

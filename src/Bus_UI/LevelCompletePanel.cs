@@ -25,7 +25,7 @@ namespace Bus_UI
         private Text totalGoldEarnedText;
 
         [SerializeField]
-        private vg_banner theHouseAd;
+        private HouseAd theHouseAd;
 
         [SerializeField]
         private Color bonus;
@@ -37,10 +37,13 @@ namespace Bus_UI
 
         private void OnEnable()
         {
+            SupersonicEvents.onRVAdCreditedEvent += onRVAdCreditedEvent;
+            theHouseAd.StartAds();
         }
 
         private void OnDisable()
         {
+            SupersonicEvents.onRVAdCreditedEvent -= onRVAdCreditedEvent;
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ namespace Bus_UI
         protected override void ButtonClick()
         {
             base.ButtonClick();
+            Supersonic.Agent.showRewardedVideo();
         }
     }	
 }
