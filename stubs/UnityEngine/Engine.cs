@@ -195,6 +195,7 @@ namespace UnityEngine
                     if (!mb.awoken && go.activeInHierarchy)
                     {
                         mb.awoken = true;
+                        FillDefaults(mb, 0);
                         Call(mb, "Awake");
                     }
                     bool on = mb.awoken && mb.enabled && go.activeInHierarchy && !mb.destroyed;
@@ -488,10 +489,40 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized && !field.IsInitOnly;
+                    bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && (field.Attributes & FieldAttributes.NotSerialized) == 0 && !field.IsInitOnly;
                     if (serialized && Serializable(field.FieldType))
                     {
                         field.SetValue(to, CopyValue(field.GetValue(from), map));
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// As the engine's serialization does, a serialized array, list, string or [Serializable]
+        /// class field is never null: an empty one stands in for a null.
+        /// </summary>
+        private static void FillDefaults(object target, int depth)
+        {
+            for (Type t = target.GetType(); depth < 5 && t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo field in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    Type type = field.FieldType;
+                    bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && (field.Attributes & FieldAttributes.NotSerialized) == 0 && !field.IsInitOnly;
+                    if (!serialized || !Serializable(type) || typeof(Object).IsAssignableFrom(type) || type.IsValueType)
+                    {
+                        continue;
+                    }
+                    object value = field.GetValue(target);
+                    if (value == null)
+                    {
+                        value = type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : type == typeof(string) ? "" : Activator.CreateInstance(type, true);
+                        field.SetValue(target, value);
+                    }
+                    if (!type.IsArray && !(value is IList) && !(value is string))
+                    {
+                        FillDefaults(value, depth + 1);
                     }
                 }
             }

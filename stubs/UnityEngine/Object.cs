@@ -86,20 +86,28 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
+            T[] found = FindObjectsOfType<T>();
+            return found.Length > 0 ? found[0] : null;
+        }
+
+        /// <summary>The components of that type on active objects.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> found = new List<T>();
             foreach (GameObject go in Engine.AllObjects())
             {
                 if (go.activeInHierarchy)
                 {
                     foreach (Component c in go.components)
                     {
-                        if (c is T found && !c.destroyed)
+                        if (c is T item && !c.destroyed)
                         {
-                            return found;
+                            found.Add(item);
                         }
                     }
                 }
             }
-            return null;
+            return found.ToArray();
         }
     }
 
