@@ -489,8 +489,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && (field.Attributes & FieldAttributes.NotSerialized) == 0 && !field.IsInitOnly;
-                    if (serialized && Serializable(field.FieldType))
+                    if (Serialized(field))
                     {
                         field.SetValue(to, CopyValue(field.GetValue(from), map));
                     }
@@ -509,8 +508,7 @@ namespace UnityEngine
                 foreach (FieldInfo field in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
                     Type type = field.FieldType;
-                    bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && (field.Attributes & FieldAttributes.NotSerialized) == 0 && !field.IsInitOnly;
-                    if (!serialized || !Serializable(type) || typeof(Object).IsAssignableFrom(type) || type.IsValueType)
+                    if (!Serialized(field) || typeof(Object).IsAssignableFrom(type) || type.IsValueType)
                     {
                         continue;
                     }
@@ -526,6 +524,13 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        /// <summary>A public or [SerializeField] field of a type that the engine serializes.</summary>
+        private static bool Serialized(FieldInfo field)
+        {
+            return (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsDefined(typeof(NonSerializedAttribute), false)
+                && !field.IsInitOnly && Serializable(field.FieldType);
         }
 
         private static bool Serializable(Type type)
