@@ -208,10 +208,6 @@ namespace Bus_UI
         private void HandleCustomization(int _index, CustomizationManager.TypeOfCustomization _theCustomization)
         {
             
-            // The current car is set from CarData[_index] for every customization type, so a
-            // Driver or Paint index is also read as a car index here; the car's type then picks
-            // the holder for the driver below.
-            Singleton<CustomizationManager>.Instance.CurrentCar = Singleton<CustomizationManager>.Instance.CarData[_index];
             // Cached so the Driver case can parent the driver under the taxi or bus holder that
             // matches the shown car.
             currentCarType = Singleton<CustomizationManager>.Instance.CurrentCar.CarType;
