@@ -21,11 +21,19 @@ namespace UnityEngine.Events
             listeners.Remove(call);
         }
 
+        /// <summary>Calls each listener; an exception is printed and the next one is called.</summary>
         public void Invoke()
         {
             foreach (UnityAction call in listeners.ToArray())
             {
-                call();
+                try
+                {
+                    call();
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("Exception in a listener: " + e);
+                }
             }
         }
     }
