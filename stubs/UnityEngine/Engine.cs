@@ -116,8 +116,10 @@ namespace UnityEngine
                 {
                     coroutines.Remove(c);
                 }
-                else if (!(c.routine.Current is WWW www) || www.isDone)
+                else
                 {
+                    // Frames carry no real time here, so a coroutine waiting on a WWW waits for it.
+                    (c.routine.Current as WWW)?.Wait();
                     Step(c);
                 }
             }

@@ -146,6 +146,11 @@ namespace UnityEngine
 
         public string url { get; private set; }
 
+        internal void Wait()
+        {
+            ((IAsyncResult)request).AsyncWaitHandle.WaitOne();
+        }
+
         public bool isDone
         {
             get { return request.IsCompleted; }
