@@ -20,8 +20,9 @@ namespace Bus_UI
         private bool initialized;
         private bool blinking;
         
-        void OnEnable ()
+        protected override void OnEnable ()
         {
+            base.OnEnable();
             if(initialized == false)
             {
                 Initialize();
@@ -30,8 +31,9 @@ namespace Bus_UI
             TurnBlinkingOn();
         }
 
-        void OnDisable()
+        protected override void OnDisable()
         {
+            base.OnDisable();
             TurnBlinkingOff();
         }
 

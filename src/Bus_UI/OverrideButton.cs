@@ -12,7 +12,7 @@ namespace Bus_UI
     {
         private Button theButton;
 
-        void OnEnable()
+        protected virtual void OnEnable()
         {
             if (theButton == null)
             {
@@ -21,7 +21,7 @@ namespace Bus_UI
             theButton.onClick.AddListener(ButtonClick);
         }
 
-        void OnDisable()
+        protected virtual void OnDisable()
         {
             if (theButton == null)
             {
