@@ -80,6 +80,7 @@ namespace Bus_UI
             if(Singleton<CustomizationManager>.Instance.CurrentCar != null && Singleton<CustomizationManager>.Instance.CurrentCar.UnlockableByLikingFacebook)
             {
                 Singleton<CustomizationManager>.Instance.CurrentCar.Unlocked = true;
+                Singleton<SaveScore>.Instance.SaveCustomizationData();
                 SwitchButtons(true);
             }
 
