@@ -101,8 +101,14 @@ public static class Program
                 {
                     return name + " is not interactable\n";
                 }
+                PanelManager screens = UnityEngine.Object.FindObjectOfType<PanelManager>();
                 button.onClick.Invoke();
                 Engine.Frame(FrameTime);
+                if (screens == null)
+                {
+                    // The new scene's scripts start on the frame after its load.
+                    Engine.Frame(FrameTime);
+                }
                 return "";
             }
         }
