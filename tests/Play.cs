@@ -13,6 +13,8 @@ public abstract class Play : IDisposable
     protected Play()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
+        // The house ad's requests go to this machine, where no server answers unless a test starts one.
+        Environment.SetEnvironmentVariable("UNITY_WWW_PROXY", "http://127.0.0.1:9");
         Constants.CURRENT_CAR_TYPE = CarType.Bus;
         UnityEngine.Random.InitState(1);
         Engine.Clear();
