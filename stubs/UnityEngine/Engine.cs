@@ -254,11 +254,6 @@ namespace UnityEngine
             Step(c);
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            coroutines.RemoveAll(c => c.owner == owner);
-        }
-
         private static void Step(Coroutine c)
         {
             try

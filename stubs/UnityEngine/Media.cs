@@ -23,7 +23,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop;
         public bool playOnAwake = true;
 
         [NonSerialized] private float startTime = float.NegativeInfinity;
@@ -32,7 +31,7 @@ namespace UnityEngine
         /// <summary>True while the clip runs: its length divided by the pitch.</summary>
         public bool isPlaying
         {
-            get { return playing && clip != null && (loop || Time.time - startTime < clip.length / Math.Abs(pitch)); }
+            get { return playing && clip != null && Time.time - startTime < clip.length / Math.Abs(pitch); }
         }
 
         public void Play()
@@ -92,7 +91,6 @@ namespace UnityEngine
     public enum TextureFormat
     {
         RGB24 = 3,
-        RGBA32 = 4,
     }
 
     public class Texture2D : Texture
@@ -134,7 +132,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             string proxy = Environment.GetEnvironmentVariable("UNITY_WWW_PROXY");
             HttpClientHandler handler = new HttpClientHandler { UseProxy = !string.IsNullOrEmpty(proxy) };
             if (handler.UseProxy)
@@ -144,8 +141,6 @@ namespace UnityEngine
             request = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(10) }.GetByteArrayAsync(url);
         }
 
-        public string url { get; private set; }
-
         internal void Wait()
         {
             ((IAsyncResult)request).AsyncWaitHandle.WaitOne();
@@ -154,11 +149,6 @@ namespace UnityEngine
         public bool isDone
         {
             get { return request.IsCompleted; }
-        }
-
-        public string error
-        {
-            get { return request.IsFaulted ? request.Exception.InnerException.Message : null; }
         }
 
         public byte[] bytes

@@ -122,10 +122,6 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -139,11 +135,6 @@ namespace UnityEngine
                     AddComponent(type);
                 }
             }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public bool activeSelf
@@ -215,11 +206,6 @@ namespace UnityEngine
             return transform.GetComponentInParent<T>();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return transform.GetComponentInChildren<T>();
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return transform.GetComponentsInChildren<T>(includeInactive);
@@ -280,12 +266,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default(T);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -351,11 +331,6 @@ namespace UnityEngine
             Coroutine c = new Coroutine { routine = routine, owner = this };
             Engine.StartCoroutine(c);
             return c;
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
         }
     }
 }

@@ -63,7 +63,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
 
         public Transform transform
@@ -114,7 +113,7 @@ namespace UnityEngine
                 if (near <= far && near > 0 && near <= maxDistance && (!hit || near < hitInfo.distance))
                 {
                     hit = true;
-                    hitInfo = new RaycastHit { collider = c, distance = near, point = origin + d * near };
+                    hitInfo = new RaycastHit { collider = c, distance = near };
                 }
             }
             return hit;

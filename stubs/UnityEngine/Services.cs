@@ -90,11 +90,6 @@ namespace UnityEngine
             values = null;
         }
 
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
         public static void SetInt(string key, int value)
         {
             Set(key, "i:" + value.ToString(CultureInfo.InvariantCulture));
@@ -104,11 +99,6 @@ namespace UnityEngine
         {
             string value = Get(key, "i");
             return value == null ? defaultValue : int.Parse(value, CultureInfo.InvariantCulture);
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, "f:" + value.ToString("R", CultureInfo.InvariantCulture));
         }
 
         public static float GetFloat(string key, float defaultValue = 0f)

@@ -1,11 +1,10 @@
 // Stands in for the Unity engine: Transform and RectTransform, a parent and child hierarchy with
 // local position, rotation and scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         private Transform parentTransform;
@@ -23,21 +22,6 @@ namespace UnityEngine
         public Transform root
         {
             get { return parentTransform == null ? this : parentTransform.root; }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToArray().GetEnumerator();
         }
 
         public void SetParent(Transform newParent)
@@ -96,16 +80,6 @@ namespace UnityEngine
             get { return rotation * Vector3.forward; }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 inParent = localPosition + localRotation * Vector3.Scale(localScale, point);
@@ -131,11 +105,6 @@ namespace UnityEngine
             {
                 rotation = Quaternion.LookRotation(direction);
             }
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            position += rotation * translation;
         }
 
         public void Rotate(Vector3 eulers)
