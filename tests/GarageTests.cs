@@ -31,7 +31,7 @@ public class GarageTests : Play
         Assert.Contains("Mission Title: Full Bus", Run("click Mission Toggle", "show"));
 
         // 8 passengers and no mistake meet "Full Bus" (500) and "Safe Driver" (300).
-        shown = MenuTests.PlayFirstLevel();
+        shown = PlayFirstLevel();
         Assert.Contains("Total Gold: 950", shown);
         Assert.Equal(950 + 500 + 300, Money);
         Assert.Equal(Mission.Completion.Completed, Singleton<MissionManager>.Instance.CurrentDailyMission.CompletedState);
@@ -78,7 +78,7 @@ public class GarageTests : Play
         Assert.DoesNotContain("Bus Only Offer", shown);
 
         Run("click Play", "click Level 1", "wait 0.1");
-        Assert.Equal("Taxi 1(Clone)", UnityEngine.Object.FindObjectOfType<RCCCarControllerV2>().name);
+        Assert.Equal("Taxi 1(Clone)", Car.name);
 
         Run("click Pause", "click Quit", "wait 0.1", "click Bus", "click Play");
         Assert.Same(switcher.CarDataBus, Singleton<CustomizationManager>.Instance.CarData);

@@ -5,33 +5,6 @@ using Xunit;
 
 public class LevelTests : Play
 {
-    private static RCCCarControllerV2 Car
-    {
-        get { return Object.FindObjectOfType<RCCCarControllerV2>(); }
-    }
-
-    private static void Frame()
-    {
-        Engine.Frame(Program.FrameTime);
-    }
-
-    /// <summary>Drives up to every stop left of the level being played, doors open and closed.</summary>
-    private static void FinishLevel()
-    {
-        for (int i = 1; GameObject.Find("Stop " + i) != null; i++)
-        {
-            Run("goto Stop " + i, "click Door", "click Continue");
-        }
-    }
-
-    /// <summary>Puts the car in a light's trigger and drives it out of the far side.</summary>
-    private static void PassLight(string light)
-    {
-        Run("goto " + light);
-        Car.transform.position += Car.transform.forward * 5;
-        Frame();
-    }
-
     [Fact]
     public void ALevelIsPlayedStopByStopWithRewardsAndPenalties()
     {

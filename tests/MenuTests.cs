@@ -25,18 +25,6 @@ public class MenuTests : Play
         return Scenes.All<AudioSource>().First(s => s.clip != null && s.clip.name == clip);
     }
 
-    /// <summary>Starts the first level from the main menu and plays it to its end, stop after stop.</summary>
-    internal static string PlayFirstLevel()
-    {
-        string shown = Run("click Play", "click Level 1", "wait 0.1");
-        int stops = Singleton<GameManager>.Instance.CurrentLevel.TheLevelParts.Length;
-        for (int stop = 1; stop < stops; stop++)
-        {
-            shown += Run("goto Stop " + stop, "wait 1", "click Door", "wait 5", "click Continue");
-        }
-        return shown + Run("show");
-    }
-
     [Fact]
     public void TheButtonsSwitchPanelsAndPopupsWithTheirTogglesAndTheScene()
     {

@@ -1,23 +1,13 @@
-using System;
-using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Starts the game as the example does, with saved values in a file of the test's own, Random
-/// seeded and the world cleared; the tests then type the example's commands.
+/// Starts the game as the example does, in an empty world; the tests then type the example's
+/// commands.
 /// </summary>
-public abstract class Play : IDisposable
+public abstract class Play : TestWorld
 {
-    protected readonly string prefsFile = Path.GetTempFileName();
-
     protected Play()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
-        // The house ad's requests go to this machine, where no server answers unless a test starts one.
-        Environment.SetEnvironmentVariable("UNITY_WWW_PROXY", "http://127.0.0.1:9");
-        Constants.CURRENT_CAR_TYPE = CarType.Bus;
-        UnityEngine.Random.InitState(1);
-        Engine.Clear();
         Program.Start();
     }
 
@@ -40,14 +30,43 @@ public abstract class Play : IDisposable
         Program.Start();
     }
 
+    protected static RCCCarControllerV2 Car
+    {
+        get { return Object.FindObjectOfType<RCCCarControllerV2>(); }
+    }
+
+    protected static void Frame()
+    {
+        Engine.Frame(Program.FrameTime);
+    }
+
+    /// <summary>Starts the first level from the main menu and plays it to its end.</summary>
+    protected static string PlayFirstLevel()
+    {
+        Run("click Play", "click Level 1", "wait 0.1");
+        FinishLevel();
+        return Run("show");
+    }
+
+    /// <summary>Drives up to every stop left of the level being played, doors opened and closed.</summary>
+    protected static void FinishLevel()
+    {
+        for (int i = 1; GameObject.Find("Stop " + i) != null; i++)
+        {
+            Run("goto Stop " + i, "click Door", "click Continue");
+        }
+    }
+
+    /// <summary>Puts the car in a light's trigger and drives it out of the far side.</summary>
+    protected static void PassLight(string light)
+    {
+        Run("goto " + light);
+        Car.transform.position += Car.transform.forward * 5;
+        Frame();
+    }
+
     protected static int Money
     {
         get { return Singleton<SaveScore>.Instance.Money; }
-    }
-
-    public void Dispose()
-    {
-        Engine.Clear();
-        File.Delete(prefsFile);
     }
 }

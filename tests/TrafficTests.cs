@@ -29,7 +29,7 @@ public class TrafficTests : Play
 
         // The player's car in Light B's trigger queues group B, which goes green at the switch.
         Run("goto Light B");
-        Object.FindObjectOfType<RCCCarControllerV2>().transform.position = new Vector3(0, 0, -50);
+        Car.transform.position = new Vector3(0, 0, -50);
         for (int i = 0; i < 250 && !Group("Group B").Passable; i++)
         {
             Assert.False(Group("Group A").Passable && Group("Group B").Passable);
@@ -51,7 +51,7 @@ public class TrafficTests : Play
         lights.PauseCalculateNextTrafficGroups();
         lights.ForceLightsPassable(Group("Group A"));
         Transform traffic = GameObject.Find("Traffic Car").transform;
-        Transform player = Object.FindObjectOfType<RCCCarControllerV2>().transform;
+        Transform player = Car.transform;
 
         // From waypoint 1 at z -20 up the lane at x 20 towards waypoint 2, at 8 m/s.
         Run("wait 2");
