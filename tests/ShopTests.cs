@@ -48,11 +48,7 @@ public class ShopTests : Play
             Assert.Contains("OpenURL: market://search?q=pub:WelbeVel", printed.ToString());
             Assert.Contains("OpenURL: https://www.facebook.com/WelbeVel", printed.ToString());
 
-            Run("click Play", "click Level 1", "wait 0.1");
-            for (int i = 1; GameObject.Find("Stop " + i) != null; i++)
-            {
-                Run("goto Stop " + i, "click Door", "click Continue");
-            }
+            PlayFirstLevel();
             int before = Money;
             Assert.Contains("Total Gold: 1900", Run("click Watch Video", "show"));
             Assert.Equal(before + 950, Money);
