@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using Bus_UI;
+using Traffic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -144,10 +146,51 @@ public static class Program
         {
             if (button.gameObject.activeInHierarchy)
             {
-                screen.Append("  [" + button.name + "]" + (button.interactable ? "" : " (not interactable)") + "\n");
+                Image image = button.GetComponent<Image>();
+                screen.Append("  [" + button.name + "]" + (button.interactable ? "" : " (not interactable)") + (image == null ? "" : " " + Name(image.color)) + "\n");
             }
+        }
+        if (SceneManager.GetActiveScene().buildIndex == Constants.GAME_LEVEL_1_SCENE_NUMBER)
+        {
+            ShowGame(screen);
         }
         screen.Append("money: " + Singleton<SaveScore>.Instance.Money + "\n");
         return screen.ToString();
+    }
+
+    /// <summary>The player's car with its paint and driver, the camera's view distance and the lit lamps.</summary>
+    private static void ShowGame(StringBuilder screen)
+    {
+        Transform car = Array.Find(Scenes.All<Transform>(), t => t.tag == "Player");
+        if (car != null)
+        {
+            AnimatedPerson[] driver = car.GetComponent<PlayerVariables>().PlaceForDriverToSit.placeToSit.GetComponentsInChildren<AnimatedPerson>();
+            screen.Append("car: " + Name(car) + ", " + Name(car.GetComponent<MeshRenderer>().material.color) + (driver.Length == 0 ? "" : ", " + Name(driver[0].transform)) + "\n");
+        }
+        screen.Append("far clip plane: " + UnityEngine.Object.FindObjectOfType<Camera>().farClipPlane + "\n");
+        List<string> lit = new List<string>();
+        foreach (TrafficLight light in Scenes.All<TrafficLight>())
+        {
+            foreach (MeshRenderer lamp in light.GetComponentsInChildren<MeshRenderer>())
+            {
+                if (lamp.enabled)
+                {
+                    lit.Add(lamp.name);
+                }
+            }
+        }
+        screen.Append("lit: " + string.Join(", ", lit) + "\n");
+    }
+
+    /// <summary>An object's name without the "(Clone)" that Instantiate adds.</summary>
+    private static string Name(Transform copy)
+    {
+        return copy.name.Replace("(Clone)", "");
+    }
+
+    /// <summary>A colour by its name where the engine has one, else its values.</summary>
+    private static string Name(Color color)
+    {
+        return color == Color.white ? "white" : color == Color.red ? "red" : color == Color.green ? "green" : color.ToString();
     }
 }

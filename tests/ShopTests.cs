@@ -61,7 +61,7 @@ public class ShopTests : Play
             }
             Assert.NotNull(banner.texture);
             Run("click House Ad", "wait 0.1");
-            Assert.Contains("OpenURL: market://details?id=com.example.citybusrush", printed.ToString());
+            Assert.Contains("OpenURL: market://details?id=com.example.housead1", printed.ToString());
 
             // Ads bought off: no interstitial is loaded nor shown at the next start.
             Singleton<SaveScore>.Instance.DisableAds = true;

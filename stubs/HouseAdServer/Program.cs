@@ -20,8 +20,8 @@ namespace HouseAdServer
     {
         private static readonly string[][] ads =
         {
-            new[] { "City Bus Rush", "market://details?id=com.example.citybusrush" },
-            new[] { "Taxi Town", "market://details?id=com.example.taxitown" },
+            new[] { "House Ad 1", "market://details?id=com.example.housead1" },
+            new[] { "House Ad 2", "market://details?id=com.example.housead2" },
         };
 
         private static readonly byte[] banner = BlankPng(300, 250);

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: sounds, animations, textures and WWW. Art and sound are blank:
-// a clip has a name and a length only, and plays for that long.
+// a clip has a name and a length only, plays for that long, and is printed when it starts.
 using System;
 using System.Net;
 using System.Net.Http;
@@ -34,10 +34,15 @@ namespace UnityEngine
             get { return playing && clip != null && Time.time - startTime < clip.length / Math.Abs(pitch); }
         }
 
+        /// <summary>Starts the clip and prints it, with the source's volume.</summary>
         public void Play()
         {
             playing = true;
             startTime = Time.time;
+            if (clip != null)
+            {
+                Console.WriteLine("Sound: " + clip.name + " at volume " + volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+            }
         }
 
         public void Stop()
