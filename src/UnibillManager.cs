@@ -122,6 +122,7 @@ public class UnibillManager : Singleton<UnibillManager>
                 bus.Unlocked = true;
             }
             Singleton<SaveScore>.Instance.SaveCustomizationData();
+            _thePurchase = UnibillManager.PurchasableItemEnum.BUY_ALL_BUSSES.ToString();
         }
         else if (e.PurchasedItem.name.Contains("pack_10"))
         {
