@@ -72,6 +72,14 @@ public class CustomizationManager : Singleton<CustomizationManager>
     }
 
     /// <summary>
+    /// The PlayerPrefs key of the paint chosen for a car, e.g. "Car_Bus_1_SelectedPaint".
+    /// </summary>
+    public static string SelectedPaintSaveKey(CarType carType, int carIndex)
+    {
+        return CarSaveKey(carType, carIndex) + "_SelectedPaint";
+    }
+
+    /// <summary>
     /// The PlayerPrefs key of a driver's unlock, e.g. "Driver_0".
     /// </summary>
     public static string DriverSaveKey(int driverIndex)
@@ -89,7 +97,8 @@ public class CustomizationManager : Singleton<CustomizationManager>
 
     /// <summary>
     /// Reads back the unlocks of every car, paint and driver (those never saved keep the values
-    /// they were given) and the driver chosen, then takes the cars of the current car type.
+    /// they were given), the paint chosen for each car and the driver chosen, then takes the cars
+    /// of the current car type.
     /// </summary>
     private void Start()
     {
@@ -103,6 +112,7 @@ public class CustomizationManager : Singleton<CustomizationManager>
                 {
                     cars[i].CarPaints[j].Unlocked = LoadUnlock(PaintSaveKey(cars[i].CarType, i, j), cars[i].CarPaints[j].Unlocked);
                 }
+                cars[i].CustomizePaint(false, PlayerPrefs.GetInt(SelectedPaintSaveKey(cars[i].CarType, i), 0));
             }
         }
 

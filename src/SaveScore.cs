@@ -125,6 +125,7 @@ public class SaveScore : Singleton<SaveScore>
                 {
                     SetBool(CustomizationManager.PaintSaveKey(cars[i].CarType, i, j), cars[i].CarPaints[j].Unlocked);
                 }
+                SaveInt(CustomizationManager.SelectedPaintSaveKey(cars[i].CarType, i), cars[i].CurrentCarPaintIndex);
             }
         }
 

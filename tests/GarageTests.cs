@@ -99,6 +99,10 @@ public class GarageTests : Play
         Assert.Contains("Unlock for: 1000", shown);
         Assert.Contains("popup NOT_ENOUGH_GOLD", Run("click Buy", "show"));
         Run("click OK");
+        // Leaving on the locked Bus 2 drives the unlocked Bus 1.
+        Run("click Garage Back", "click Play", "click Level 1", "wait 0.1");
+        Assert.Equal("Bus 1(Clone)", Car.name);
+        Run("click Pause", "click Quit", "wait 0.1", "click Garage");
 
         Assert.Contains("Unlock for: 500", Run("click Drivers", "click Next", "show"));
         Assert.Equal("Driver Kim(Clone)", Under("Bus Driver Holder"));
@@ -128,5 +132,8 @@ public class GarageTests : Play
         Assert.True(switcher.CarDataBus[1].Unlocked);
         Assert.True(switcher.CarDataBus[0].CarPaints[1].Unlocked);
         Assert.True(switcher.CarDataTaxi[1].Unlocked);
+        // The choices are kept too: Bus 2, and Bus 1 in red.
+        Assert.Same(switcher.CarDataBus[1], Singleton<CustomizationManager>.Instance.CurrentCar);
+        Assert.Equal(Color.red, switcher.CarDataBus[0].CurrentCarPaint.PaintColor);
     }
 }

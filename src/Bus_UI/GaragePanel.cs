@@ -89,7 +89,8 @@ namespace Bus_UI
 
         /// <summary>
         /// On entering the garage, asks once for a rating after the first login and rebuilds the
-        /// previews; leaving the garage destroys both previews.
+        /// previews; leaving the garage puts a locked car, driver or paint back to item 0, saves
+        /// the choice and destroys both previews.
         /// </summary>
         private void HandleChangePanelEvent(SucceededSwitchPanelEvent e)
         {
@@ -115,6 +116,12 @@ namespace Bus_UI
             }
             else
             {
+                if (theCar != null)
+                {
+                    // The tab's own fall-back to item 0, as on entering or switching tabs.
+                    HandleChangeTypeOfCustomization(SelectedCustomization, true);
+                    Singleton<SaveScore>.Instance.SaveCustomizationData();
+                }
                 ResetAll();
             }
             
