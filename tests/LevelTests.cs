@@ -109,13 +109,17 @@ public class LevelTests : Play
 
         Run("click Got It", "gas 1", "wait 1");
         Vector3 where = Car.transform.position;
+        Transform traffic = GameObject.Find("Traffic Car").transform;
+        Vector3 trafficWhere = traffic.position;
         string shown = Run("click Pause", "wait 2", "show");
         Assert.Contains("panel GAME_SCREEN_PAUSE", shown);
         Assert.Equal(where, Car.transform.position);
+        Assert.Equal(trafficWhere, traffic.position);
         // The timer stood still through the pause.
         Assert.Contains("Time Left: 0:38", Run("click Resume", "show"));
         Run("wait 1");
         Assert.True(Car.transform.position.z > where.z);
+        Assert.True(traffic.position.z > trafficWhere.z);
 
         shown = Run("click Restart", "wait 0.1", "show");
         Assert.Contains("panel GAME_SCREEN_CONTROLS", shown);

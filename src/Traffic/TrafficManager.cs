@@ -1,11 +1,12 @@
 using UnityEngine;
 using System.Collections.Generic;
+using WelbeVel.Events;
 
 namespace Traffic
 {
     /// <summary>
     /// Starts each traffic car at its waypoint and runs the traffic every frame until it is taken
-    /// off.
+    /// off, except while the game is paused.
     /// </summary>
     public class TrafficManager : MonoBehaviour
     {
@@ -19,11 +20,27 @@ namespace Traffic
 
         private Transform playerCar;
         private List<TrafficClass> activeTraffic = new List<TrafficClass>();
+        private bool pause;
 
         public Transform PlayerCar
         {
             get { return playerCar; }
             set { playerCar = value; }
+        }
+
+        private void OnEnable()
+        {
+            EventSystem.Instance.AddListener<Bus_UI.PauseEvent>(HandlePauseEvent);
+        }
+
+        private void OnDisable()
+        {
+            EventSystem.Instance.RemoveListener<Bus_UI.PauseEvent>(HandlePauseEvent);
+        }
+
+        private void HandlePauseEvent(Bus_UI.PauseEvent e)
+        {
+            UtilityFunctions.SetActivityToBool(e.SetPauseToActivity, ref pause);
         }
 
         void Start()
@@ -47,6 +64,10 @@ namespace Traffic
         /// </summary>
         void Update()
         {
+            if (pause)
+            {
+                return;
+            }
             for (int i = activeTraffic.Count - 1; i >= 0; i--)
             {
                 activeTraffic[i].TrafficUpdate();
