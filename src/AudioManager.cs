@@ -343,8 +343,11 @@ public class AudioManager : Singleton<AudioManager>
             return;
 
         AudioSource theAudioSource = GetSoundSourceAccordingToBehavior(theAudioClip, typeOfSound, theBehavior);
-        // Keeps the source's current pitch and volume.
-        SetSoundSourceAccordingToBehavior(theAudioSource, typeOfSound, theBehavior, theAudioSource.pitch, theAudioSource.volume);
+        if (theAudioSource == null)
+            return;
+        // Keeps the source's current pitch and volume; that volume is already scaled by the saved
+        // setting, so it is passed as type None and not scaled again.
+        SetSoundSourceAccordingToBehavior(theAudioSource, TypeOfSound.None, theBehavior, theAudioSource.pitch, theAudioSource.volume);
     }
 
     public void PlaySoundChangePitch(AudioClip theAudioClip, TypeOfSound typeOfSound, SoundBehavior theBehavior,
@@ -353,7 +356,9 @@ public class AudioManager : Singleton<AudioManager>
         if (theAudioClip == null)
             return;
         AudioSource theAudioSource = GetSoundSourceAccordingToBehavior(theAudioClip, typeOfSound, theBehavior);
-        SetSoundSourceAccordingToBehavior(theAudioSource, typeOfSound, theBehavior, _pitch, theAudioSource.volume);
+        if (theAudioSource == null)
+            return;
+        SetSoundSourceAccordingToBehavior(theAudioSource, TypeOfSound.None, theBehavior, _pitch, theAudioSource.volume);
     }
 
     public void PlaySoundChangeVolume(AudioClip theAudioClip, TypeOfSound typeOfSound, SoundBehavior theBehavior,
@@ -362,6 +367,8 @@ public class AudioManager : Singleton<AudioManager>
         if (theAudioClip == null)
             return;
         AudioSource theAudioSource = GetSoundSourceAccordingToBehavior(theAudioClip, typeOfSound, theBehavior);
+        if (theAudioSource == null)
+            return;
         SetSoundSourceAccordingToBehavior(theAudioSource, typeOfSound, theBehavior, theAudioSource.pitch, _volume);
     }
 

@@ -67,6 +67,8 @@ public class RuleTests : TestWorld
     [Fact]
     public void VolumesAreScaledByTheirSettingAndMusicOffSilencesTheMusic()
     {
+        System.IO.File.WriteAllText(Environment.GetEnvironmentVariable("PLAYERPREFS_FILE"), "SoundEffectsVolume=f:0.5\n");
+        Engine.Clear();
         new GameObject("SaveScore").AddComponent<SaveScore>();
         AudioManager audio = new GameObject("Audio").AddComponent<AudioManager>();
         AudioClip song = new AudioClip("song", 60);
@@ -77,7 +79,11 @@ public class RuleTests : TestWorld
         Assert.Equal(0f, audio.GetSound(song).volume);
         audio.PlaySound(song, AudioManager.TypeOfSound.Music, Sound.Ignore_If_Same_Sound_Is_Playing, 1, 0.75f);
         audio.PlaySound(bell, AudioManager.TypeOfSound.SoundEffect, Sound.Interrupt_Same_Sound, 1, 0.5f);
-        Assert.Equal((0f, 0.5f), (audio.GetSound(song).volume, audio.GetSound(bell).volume));
+        Assert.Equal((0f, 0.25f), (audio.GetSound(song).volume, audio.GetSound(bell).volume));
+        // Played again at the volume it has, the sound keeps it.
+        audio.PlaySound(bell, AudioManager.TypeOfSound.SoundEffect, Sound.Interrupt_Same_Sound);
+        audio.PlaySound(bell, AudioManager.TypeOfSound.SoundEffect, Sound.Interrupt_Same_Sound);
+        Assert.Equal(0.25f, audio.GetSound(bell).volume);
     }
 
     [Fact]
