@@ -87,6 +87,22 @@ public class RuleTests : TestWorld
     }
 
     [Fact]
+    public void ABehaviourWithNoClipsPlaysTheClipOfTheOneItFallsBackTo()
+    {
+        AnimatedPerson person = null;
+        Engine.Build(() =>
+        {
+            GameObject go = new GameObject("Person");
+            go.AddComponent<Animation>();
+            person = Scenes.Set(go.AddComponent<AnimatedPerson>(), "walkAnimations", new[] { new AnimationClip("walk", 1) });
+        });
+        person.SwitchAnimation(Traffic.Behaviour.Run);
+        Animation animation = person.GetComponent<Animation>();
+        Assert.True(animation.isPlaying);
+        Assert.Equal("walk", animation.clip.name);
+    }
+
+    [Fact]
     public void AQueuedLightGroupTurnsGreenOnlyAfterTheSwitchTimeAndNeverWithAConflictingOne()
     {
         TrafficLightGroup[] groups = new TrafficLightGroup[2];

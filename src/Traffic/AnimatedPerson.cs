@@ -88,8 +88,7 @@ namespace Traffic
                     }
                     else
                     {
-                        // The fallback call has already stopped the animation, so the stop below
-                        // runs again with no clip and nothing plays.
+                        // The fallback call stops the animation, so nothing plays.
                         SwitchAnimation(Behaviour.NoBehaviour);
                     }
                     break;
@@ -155,13 +154,12 @@ namespace Traffic
                     break;
             }
             // The recursive fallbacks above may already have started a clip. When this level found
-            // no clip, that fallback playback is stopped here, so a fallback only keeps playing at
-            // the level that found a clip.
+            // no clip, that fallback playback is left playing.
             if (thisAnimation != null)
             {
-                thisAnimation.Stop();
                 if (newClip != null)
                 {
+                    thisAnimation.Stop();
                     thisAnimation.clip = newClip;
                     thisAnimation.Play();
                 }
