@@ -137,6 +137,31 @@ public class RuleTests : TestWorld
             Assert.False(groups[1 - light].Passable);
         }
     }
+
+    [Fact]
+    public void EveryGroupGetsAStartingLightWhenTwoGroupsCancelTheSameThird()
+    {
+        for (int round = 0; round < 12; round++)
+        {
+            TrafficLightGroup[] groups = new TrafficLightGroup[4];
+            Engine.Build(() =>
+            {
+                for (int i = 0; i < 4; i++)
+                {
+                    TrafficLight light = new GameObject("Light " + i).AddComponent<TrafficLight>();
+                    groups[i] = Scenes.Set(new GameObject("Group " + i).AddComponent<TrafficLightGroup>(), "theTrafficLightsOfThisGroup", new[] { light });
+                }
+                groups[0].CancelsOutTheseTrafficGroups.Add(groups[2]);
+                groups[1].CancelsOutTheseTrafficGroups.Add(groups[2]);
+                groups[2].CancelsOutTheseTrafficGroups.AddRange(new[] { groups[0], groups[1] });
+                Scenes.Set(new GameObject("Handler").AddComponent<TrafficLightHandler>(), "allTrafficGroups", groups);
+            });
+            // Group 3 conflicts with none, so it is always green.
+            Assert.True(groups[3].Passable);
+            Assert.NotEqual(groups[2].Passable, groups[0].Passable);
+            Engine.Clear();
+        }
+    }
 }
 
 /// <summary>The rules of a level, started through the example.</summary>

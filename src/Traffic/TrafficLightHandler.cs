@@ -125,11 +125,9 @@ namespace Traffic
                     {
                         inactiveTrafficLightGroup.Add(canceledOutTrafficLightGroup);
                         trafficLightGroups.Remove(canceledOutTrafficLightGroup);
-                        // The count is decremented even when the canceled group was already
-                        // removed or already red. Overlapping cancel lists can therefore end the
-                        // loop before every group is placed, and a group left unplaced keeps its
-                        // previous Passable value.
-                        trafficLightGroupCount -= 1;
+                        // Counted from the list, as the canceled group may have been removed
+                        // already by an earlier group's cancel list.
+                        trafficLightGroupCount = trafficLightGroups.Count;
                     }
                     else
                     {
