@@ -972,7 +972,7 @@ public class LevelHandler : MonoBehaviour
         // Random.Range with int arguments excludes the upper bound, so between 1 and 3 passengers
         // are placed in the bus. When amountInBus is 1, amountOutOfBus is 1 as well.
         int amountInBus = Random.Range(1, 4);
-        // The passengers who walk out are the first amountOutOfBus entries of passengersInBus.
+        // The passengers who walk out are the first amountOutOfBus of those placed in the bus here.
         // Both lists keep growing with every level part and are only cleared in ResetVariables.
         int amountOutOfBus = Random.Range(1, amountInBus);
         
@@ -990,11 +990,9 @@ public class LevelHandler : MonoBehaviour
                 }
             }
 
-            // This indexing from zero adds the earliest passengers in the bus again on every later
-            // part.
             for (int i = 0; i < amountOutOfBus; i++)
             {
-                passengersWalkOutBus.Add(passengersInBus[i]);
+                passengersWalkOutBus.Add(passengersInBus[passengersInBus.Count - amountInBus + i]);
             }
         }
     }

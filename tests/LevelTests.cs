@@ -60,6 +60,11 @@ public class LevelTests : Play
         shown = Run("goto Traffic Car", "show");
         Assert.Contains("Penalty Text: Caused a Traffic Accident!", shown);
         Assert.Contains("Gold: 50", shown);
+
+        // At the next stop those who came aboard at the last one walk out.
+        people = Scenes.All<Passenger>().Length;
+        Run("goto Stop 2", "click Door", "wait 10");
+        Assert.True(Scenes.All<Passenger>().Length < people, "passengers walked out at stop 2");
     }
 
     [Fact]
