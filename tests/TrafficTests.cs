@@ -57,10 +57,10 @@ public class TrafficTests : Play
         Run("wait 2");
         Assert.Equal(20f, traffic.position.x);
         Assert.InRange(traffic.position.z, -4f, -2f);
-        // Stopped inside Light B's trigger (z 29 to 31) while it is red, on again once green.
+        // Stopped at Light B's border (z 29) while it is red, on again once green.
         Run("wait 6");
         Vector3 stopped = traffic.position;
-        Assert.InRange(stopped.z, 29 - 2, 31 + 2);
+        Assert.InRange(stopped.z, 29 - 2, 29 + 1);
         Run("wait 2");
         Assert.Equal(stopped, traffic.position);
         lights.ForceLightsPassable(Group("Group B"));

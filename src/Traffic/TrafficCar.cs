@@ -100,12 +100,12 @@ namespace Traffic {
 					targetSpeed = 0f;
 					if(currentStoppingForTrafficLight.Border != null)
 					{
-						// Deceleration is set to twice the speed divided by the distance to the
-						// border. For example, at speed 10 and 5 units away it is 20 per second,
-						// which stops the car in about 0.5 s. A distance of zero gives an infinite
-						// rate, which means an immediate stop.
+						// Deceleration is the speed divided by the time to reach the border at half
+						// the speed, the average while braking. For example, at speed 10 and 5 units
+						// away it is 10 per second, which stops the car in 1 s, at the border. A
+						// distance of zero gives an infinite rate, which means an immediate stop.
 						speedIncreasePerSecond = movementSpeed / 
-						(movementSpeed * 0.5f / Vector3.Distance(myTransform.position,currentStoppingForTrafficLight.Border.position));
+						(Vector3.Distance(myTransform.position,currentStoppingForTrafficLight.Border.position) / (movementSpeed * 0.5f));
 					}
 				}
 			}
