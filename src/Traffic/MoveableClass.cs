@@ -35,12 +35,9 @@ namespace Traffic {
             get { return startWayPoint; }
         }
 
-        /// <summary>
-        /// This returns startWayPoint, not targetWayPoint.
-        /// </summary>
         public WayPoint TargetWayPoint
         {
-            get { return startWayPoint; }
+            get { return targetWayPoint; }
         }
 
         public virtual void Initialize(WayPoint _startWayPoint, Transform _playerCar, TrafficManager _theTrafficManager)
