@@ -84,6 +84,11 @@ namespace Traffic {
         public void WalkOutBus(Transform[] nodes)
         {
             walksOut = true;
+            // A taxi passenger appears at the first node instead of at the hidden seat.
+            if(carType == CarType.Taxi)
+            {
+                transform.position = nodes[0].position;
+            }
             path = new List<Vector3>();
             // The first point is the passenger's position projected onto the first node's forward
             // axis, so the walk starts by lining up with that node.
@@ -98,12 +103,6 @@ namespace Traffic {
             lastNode = nodes[nodes.Length - 1];
             localPosition = lastNode.InverseTransformPoint(mySeat.placeToSit.position);
             localForwardVector = lastNode.position + lastNode.forward * localPosition.z;
-
-            // A taxi passenger appears at the first node instead of at the hidden seat.
-            if(carType == CarType.Taxi)
-            {
-                transform.position = nodes[0].position;
-            }
             moving = true;
             SwitchAnimation(Behaviour.Walk);
         }
