@@ -20,7 +20,7 @@ public class HouseAd : OverrideButton
     {
         if (shownAd == false)
         {
-            shownAd = true;
+            shownAd = gameObject.activeSelf;
             
             if (gameObject.activeSelf == true)
                 StartCoroutine(loadbanner());
