@@ -94,7 +94,7 @@ public class LevelHandler : MonoBehaviour
     {
         EventSystem.Instance.AddListener<Bus_UI.SelectCameraEvent>(setCameraPositionEvent);
         EventSystem.Instance.AddListener<Bus_UI.SucceededSwitchPanelEvent>(OnPanelSwitch);
-        EventSystem.Instance.AddListener<ThroughRedLightEvent>(HandleThroughLightEvent);
+        EventSystem.Instance.AddListener<ThroughRedLightEvent>(HandleThroughRedLight);
         EventSystem.Instance.AddListener<ThroughGreenLightEvent>(HandleThroughGreenLight);
         EventSystem.Instance.AddListener<RestartEvent>(HandleRestartEvent);
         EventSystem.Instance.AddListener<Bus_UI.PauseEvent>(HandlePauseEvent);
@@ -105,7 +105,7 @@ public class LevelHandler : MonoBehaviour
     {
         EventSystem.Instance.RemoveListener<Bus_UI.SelectCameraEvent>(setCameraPositionEvent);
         EventSystem.Instance.RemoveListener<Bus_UI.SucceededSwitchPanelEvent>(OnPanelSwitch);
-        EventSystem.Instance.RemoveListener<ThroughRedLightEvent>(HandleThroughLightEvent);
+        EventSystem.Instance.RemoveListener<ThroughRedLightEvent>(HandleThroughRedLight);
         EventSystem.Instance.RemoveListener<ThroughGreenLightEvent>(HandleThroughGreenLight);
         EventSystem.Instance.RemoveListener<RestartEvent>(HandleRestartEvent);
         EventSystem.Instance.RemoveListener<Bus_UI.PauseEvent>(HandlePauseEvent);
@@ -202,8 +202,8 @@ public class LevelHandler : MonoBehaviour
 
             if (Singleton<CustomizationManager>.Instance.CurrentDriver != null)
             {
-                carGo = Singleton<CustomizationManager>.Instance.CurrentDriver.InstantiateDriver();
-                theDriver = carGo.GetComponent<AnimatedPerson>();
+                GameObject driverGo = Singleton<CustomizationManager>.Instance.CurrentDriver.InstantiateDriver();
+                theDriver = driverGo.GetComponent<AnimatedPerson>();
                 theDriver.MySeat = thePlayerVariables.PlaceForDriverToSit;
                 theDriver.SitDown(false);
             }
@@ -405,7 +405,7 @@ public class LevelHandler : MonoBehaviour
         }
     }
 
-    private void HandleThroughLightEvent(ThroughRedLightEvent e)
+    private void HandleThroughRedLight(ThroughRedLightEvent e)
     {
         Debug.Log("Green Light!");
 

@@ -75,8 +75,8 @@ namespace Traffic {
             // The fraction of the remaining distance to travel. For example, at speed 10 with 5
             // units left and 0.02 s elapsed, it is 0.2 / 5 = 0.04. Lerp clamps anything above 1,
             // so the object never overshoots the target.
-            float distCovered = (movementSpeed * timeMoved) / journeyLength;
-            myTransform.position = Vector3.Lerp(startPosition, targetPosition, distCovered);
+            float fracJourney = (movementSpeed * timeMoved) / journeyLength;
+            myTransform.position = Vector3.Lerp(startPosition, targetPosition, fracJourney);
             Vector3 dir = (targetPosition - myTransform.position);
 
             if (dir != Vector3.zero)

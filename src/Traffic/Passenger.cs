@@ -29,10 +29,10 @@ namespace Traffic {
                     float fracJourney = movementSpeed / 2f * Time.deltaTime / Vector3.Distance(transform.position, target);
                     transform.position = Vector3.Lerp(transform.position, target, fracJourney);
 
-                    Vector3 targetPosition = target - transform.position;
-                    if (targetPosition != Vector3.zero)
+                    Vector3 direction = target - transform.position;
+                    if (direction != Vector3.zero)
                     {
-                        Quaternion targetRotation = Quaternion.LookRotation(targetPosition);
+                        Quaternion targetRotation = Quaternion.LookRotation(direction);
                         float lerpSpeed = rotationSpeed * Time.deltaTime;
                         transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, lerpSpeed);
                     }
@@ -52,10 +52,10 @@ namespace Traffic {
                     float fracJourney = GetFracJourney(movementSpeed,target);
                     transform.position = Vector3.Lerp(transform.position, target, fracJourney);
 
-                    Vector3 targetPosition = target - transform.position;
-                    if (targetPosition != Vector3.zero)
+                    Vector3 direction = target - transform.position;
+                    if (direction != Vector3.zero)
                     {
-                        Quaternion targetRotation = Quaternion.LookRotation(targetPosition);
+                        Quaternion targetRotation = Quaternion.LookRotation(direction);
                         float lerpSpeed = rotationSpeed * Time.deltaTime;
                         transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, lerpSpeed);
                     }

@@ -112,16 +112,16 @@ namespace Traffic
             while (trafficLightGroupCount > 0)
             {
                 int randomIndex = Random.Range(0, trafficLightGroupCount);
-                TrafficLightGroup trafficLight = trafficLightGroups[randomIndex];
-                activeTrafficLightGroups.Add(trafficLight);
-                trafficLightGroups.Remove(trafficLight);
+                TrafficLightGroup trafficLightGroup = trafficLightGroups[randomIndex];
+                activeTrafficLightGroups.Add(trafficLightGroup);
+                trafficLightGroups.Remove(trafficLightGroup);
                 trafficLightGroupCount -= 1;
-                List<TrafficLightGroup> cancelsOutTheseTrafficGroups = trafficLight.CancelsOutTheseTrafficGroups;
+                List<TrafficLightGroup> cancelsOutTheseTrafficGroups = trafficLightGroup.CancelsOutTheseTrafficGroups;
                 int cancelsOutListLength = cancelsOutTheseTrafficGroups.Count;
                 for (int i = 0; i < cancelsOutListLength; i++)
                 {
                     TrafficLightGroup canceledOutTrafficLightGroup = cancelsOutTheseTrafficGroups[i];
-                    if (canceledOutTrafficLightGroup != trafficLight)
+                    if (canceledOutTrafficLightGroup != trafficLightGroup)
                     {
                         inactiveTrafficLightGroup.Add(canceledOutTrafficLightGroup);
                         trafficLightGroups.Remove(canceledOutTrafficLightGroup);
@@ -131,7 +131,7 @@ namespace Traffic
                     }
                     else
                     {
-                        Debug.LogError("TrafficLightGroup " + trafficLight + " includes itself as a canceled out traffic group.");
+                        Debug.LogError("TrafficLightGroup " + trafficLightGroup + " includes itself as a canceled out traffic group.");
                     }
                 }
             }
