@@ -187,13 +187,11 @@ public class LevelHandler : MonoBehaviour
             //View distance depends on the quality setting
             if (Singleton<SaveScore>.Instance.QualityHigh)
             {
-                Camera theCameraCamera = this.theCamera.GetComponent<Camera>();
-                theCameraCamera.farClipPlane = 500f;
+                this.theCamera.GetComponent<Camera>().farClipPlane = 500f;
             }
             else
             {
-                Camera theCameraCamera = this.theCamera.GetComponent<Camera>();
-                theCameraCamera.farClipPlane = 125f;
+                this.theCamera.GetComponent<Camera>().farClipPlane = 125f;
             }
 
             setCameraPosition(cameraPosition);
@@ -767,8 +765,7 @@ public class LevelHandler : MonoBehaviour
         Singleton<AudioManager>.Instance.PlayLevelCompleteSound();
 
         //freeze the car.
-        Rigidbody tempRB = theCarController.GetComponent<Rigidbody>();
-        tempRB.isKinematic = true;
+        theCarController.GetComponent<Rigidbody>().isKinematic = true;
 
         // Only the passenger fee is multiplied by the happiness multiplier; penalties and bonuses
         // are not. For example, 5 passengers at a fee of 100 with a multiplier of 1.5, minus 200

@@ -213,11 +213,9 @@ namespace Traffic
             }
             // Every active group is removed from the queue, including a group forced active that
             // was never queued. Removing an absent group does nothing.
-            int tempCount = activeTrafficLightGroups.Count;
-            for (int i = 0; i < tempCount; i++)
+            for (int i = 0; i < activeTrafficLightGroups.Count; i++)
             {
-                TrafficLightGroup group = activeTrafficLightGroups[i];
-                nextTrafficLightGroups.Remove(group);
+                nextTrafficLightGroups.Remove(activeTrafficLightGroups[i]);
             }
             ResetActiveStateOfTrafficGroups();
         }

@@ -127,13 +127,11 @@ namespace Traffic
         {
             for (int i = 0; i < lightLength; i++)
             {
-                bool theMeshRendererBool = lightsOn[i];
                 MeshRenderer[] renderers = lightGroups[i].Lights;
                 int renderersLength = renderers.Length;
                 for (int j = 0; j < renderersLength; j++)
                 {
-                    MeshRenderer theMeshRenderer = renderers[j];
-                    theMeshRenderer.enabled = theMeshRendererBool;
+                    renderers[j].enabled = lightsOn[i];
                 }
             }
         }
