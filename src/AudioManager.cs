@@ -203,10 +203,10 @@ public class AudioManager : Singleton<AudioManager>
 			switch (keyInfo.Value.MyTypeOfSound)
             {
 				case TypeOfSound.Music:
-					keyInfo.Value.MyAudioSource.volume = (float)SaveScore.Instance.MusicVolume;
+					keyInfo.Value.MyAudioSource.volume = SaveScore.Instance.MusicVolume;
 					break;
 				case TypeOfSound.SoundEffect:
-					keyInfo.Value.MyAudioSource.volume = (float)SaveScore.Instance.SoundEffectsVolume;
+					keyInfo.Value.MyAudioSource.volume = SaveScore.Instance.SoundEffectsVolume;
 					break;
 			}
 		}
@@ -216,10 +216,10 @@ public class AudioManager : Singleton<AudioManager>
 			switch (sourceInfo.MyTypeOfSound)
 			{
 				case TypeOfSound.Music:
-					sourceInfo.MyAudioSource.volume = (float)SaveScore.Instance.MusicVolume;
+					sourceInfo.MyAudioSource.volume = SaveScore.Instance.MusicVolume;
 					break;
 				case TypeOfSound.SoundEffect:
-					sourceInfo.MyAudioSource.volume = (float)SaveScore.Instance.SoundEffectsVolume;
+					sourceInfo.MyAudioSource.volume = SaveScore.Instance.SoundEffectsVolume;
 					break;
 			}	
 		}

@@ -770,7 +770,7 @@ public class LevelHandler : MonoBehaviour
         // Only the passenger fee is multiplied by the happiness multiplier; penalties and bonuses
         // are not. For example, 5 passengers at a fee of 100 with a multiplier of 1.5, minus 200
         // in penalties, gives 550.
-        int endScore = (int)((float)totalAmountOfPassengersTransported * (float)feePerPassenger * currentHappinessLevel.HappinessMultiplier - totalPenaltyAmount + totalGoldBonusAmount);
+        int endScore = (int)((float)totalAmountOfPassengersTransported * feePerPassenger * currentHappinessLevel.HappinessMultiplier - totalPenaltyAmount + totalGoldBonusAmount);
         // A negative score is raised to 0, so money is never taken away at the end of a level.
         if (endScore < 0)
         {
